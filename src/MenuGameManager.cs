@@ -60,7 +60,7 @@ public class MenuGameManager : MonoBehaviour
             playerChosenLevel.transform.localScale = new Vector3(2f,2f,2f); // Setting scale so it is bigger
             playerChosenLevel.contentType = InputField.ContentType.IntegerNumber; // Setting it to only take in int
             playerChosenLevel.onEndEdit.AddListener(
-                delegate{whenCloseInputIn(Convert.ToInt32(input: playerChosenLevel.text));});
+                delegate{whenCloseInputIn(Convert.ToInt32(value: playerChosenLevel.text));});
 
              awaitingPlayerInput = true;
         }
@@ -113,7 +113,7 @@ public class MenuGameManager : MonoBehaviour
 
         GameObject.Find("PersistantGameObject").
         GetComponent<GlobalVariableScript>().
-        changeName(theName: input); // Passing a way to set the name
+        changeName(newName: input); // Passing a way to set the name
         SceneManager.LoadScene("MenuScene");
     }
     

@@ -120,7 +120,7 @@ public class PlayerManager : MonoBehaviour
         InfiniteLevelGenerator levelGen = (InfiniteLevelGenerator)GetComponent(type:typeof(InfiniteLevelGenerator));
 
         if (levelGen != null){
-            return levelGen.getChallenge(challenge: num);
+            return levelGen.getChallenge(num: num);
         }
         return false;
     }
