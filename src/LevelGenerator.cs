@@ -94,8 +94,8 @@ public class LevelGenerator : MonoBehaviour {
     class Rsc {
 
         /* Rsc commands:
-         * "!...": Comment line, skipped.
-         * "#END_OF_FILE": End marker. Any other line starting with '#' starts a level whose number begins at column 9.
+         * "!...": Comment line, skipped, as are empty lines.
+         * "#END_OF_FILE": End marker, also read at the end of the file. Any other line starting with '#' starts a level whose number begins at column 9.
          * ":rep N": Repeats the next command N times.
          * ":blk N": Groups the next N commands into one code block.
          * ":let "name" value": Binds a value to a name; without a value, the next command is bound instead.
@@ -115,10 +115,10 @@ public class LevelGenerator : MonoBehaviour {
         public Rsc (System.IO.StreamReader sr, LevelGenerator outer){
             levGen = outer;
             do {
-                command = sr.ReadLine();
-                while (command[0] == ' ')
+                command = sr.ReadLine() ?? "#END_OF_FILE";
+                while (command.Length > 0 && command[0] == ' ')
                     command = command.Substring(1);
-            } while (command[0]=='!');
+            } while (command.Length == 0 || command[0]=='!');
             if (command[0]==':'){
                 if (command.Substring(1,3).Equals("rep")){
                     codeBlock = new Rsc[1];

@@ -10,13 +10,14 @@ public class RuleTests : GameTest
     public void LevelReaderRunsEachCommandOfTheChosenLevelOnly()
     {
         File.WriteAllLines("LevelFile.rsc", new[] {
-            "#LEVEL - 1", "+e 9,9,9",
+            "#LEVEL - 1", "+e 9,9,9", "",
             "#LEVEL - 2", "! a comment", ">Gamerule Death = -5", ">Gamerule Speed = 7", ">Gamerule Gravity = -20",
             ">Gamerule Fog.Dens = .5", ":let \"z\" 10", ":let \"pair\"", ":blk 2", "+jr 0,0,\"z\"", "+du 1,2,3",
             ":rep 2", "  :exc \"pair\"", ":inc \"z\"", ":inc \"z\" 2", "+f 5,2,3,4,5,6", "+er 0,0,\"z\"",
             "#LEVEL - 3", "+d 7,7,7",
-            "#END_OF_FILE" });
+            "#END_OF_FILE", "! empty lines and a last comment are skipped" });
         Start("click LevelModeButton", "type 2");
+        Assert.DoesNotContain("Bad file reading", Output);
         Assert.Equal(new[] { new Vector3(0, 0, 10), new Vector3(0, 0, 20) }, Placed("JumpPowerUp(Clone)"));
         Assert.Equal(new[] { new Vector3(1, 2, 13), new Vector3(1, 2, 23) }, Placed("FlyingDeathCube(Clone)"));
         Assert.Equal(new[] { new Vector3(5, 2, 3) }, Placed("EndBlock(Clone)"));
