@@ -60,7 +60,8 @@ public class MenuGameManager : MonoBehaviour
             playerChosenLevel.transform.localScale = new Vector3(2f,2f,2f); // Setting scale so it is bigger
             playerChosenLevel.contentType = InputField.ContentType.IntegerNumber; // Setting it to only take in int
             playerChosenLevel.onEndEdit.AddListener(
-                delegate{whenCloseInputIn(Convert.ToInt32(value: playerChosenLevel.text));});
+                delegate{if (int.TryParse(playerChosenLevel.text, out int level)) whenCloseInputIn(level);
+                         else SceneManager.LoadScene("MenuScene");}); // no number: back to the menu
 
              awaitingPlayerInput = true;
         }
@@ -95,6 +96,7 @@ public class MenuGameManager : MonoBehaviour
     // when the change name button is clicked
     private void ChangeNameClicked()
     {
+      if (awaitingPlayerInput) return;
       InputField playerChosenName = Instantiate(playerInputField);        
       playerChosenName.transform.SetParent(GameObject.Find("Canvas").GetComponent<Transform>());
       playerChosenName.transform.localPosition = new Vector3(0f,0f,0f); // Setting position to the middle
