@@ -40,7 +40,7 @@ public class InfiniteLevelGenerator : MonoBehaviour {
 
 		while (loadPos.z - transform.localPosition.z < render_range)
 		{
-			Transform ground = (Transform)Instantiate(groundBlock);
+			Transform ground = Instantiate(groundBlock);
 			float a = loadPos.x;
 			float b = loadPos.y;
 			float c = loadPos.z;
@@ -112,7 +112,7 @@ public class InfiniteLevelGenerator : MonoBehaviour {
 		if ((bool) whichChallenge[9]) {
 			if (loadPos.z - transform.localPosition.z < render_range)
 			{
-				Transform ground = (Transform)Instantiate(jumpPowerUp);
+				Transform ground = Instantiate(jumpPowerUp);
 				float a = loadPos.x;
 				float b = loadPos.y;
 				float c = loadPos.z;
@@ -141,7 +141,7 @@ public class InfiniteLevelGenerator : MonoBehaviour {
 		} else {
 			if (loadPos.z - transform.localPosition.z < render_range)
 			{
-				Transform ground = (Transform)Instantiate(groundBlock);
+				Transform ground = Instantiate(groundBlock);
 				float a = loadPos.x;
 				float b = loadPos.y;
 				float c = loadPos.z;
@@ -225,7 +225,7 @@ public class InfiniteLevelGenerator : MonoBehaviour {
 	{
 		if ((bool) whichChallenge[0]) {
 			while (deathBallWallList.Count <20 && challengeTime > RENDER_TIME/2f){
-				Transform ball = (Transform)Instantiate(deathBall);
+				Transform ball = Instantiate(deathBall);
 				float a = loadPos.x+UnityEngine.Random.Range(-16,17)/4f;
 				float b = loadPos.y+UnityEngine.Random.Range(4,60)/4f;
 				float c = loadPos.z+UnityEngine.Random.Range(0,10)/3f;
@@ -241,7 +241,7 @@ public class InfiniteLevelGenerator : MonoBehaviour {
 		}
 		if ((bool) whichChallenge[6]) {
 			if (challengeTime > RENDER_TIME*deathBallMineList.Count/20f){
-				Transform ball = (Transform)Instantiate(deathBall);
+				Transform ball = Instantiate(deathBall);
 				float a = loadPos.x+UnityEngine.Random.Range(-10,11)/4f;
 				float b = loadPos.y+UnityEngine.Random.Range(2,10)/2f;
 				float c = loadPos.z+UnityEngine.Random.Range(0,14)/5f;

@@ -183,13 +183,13 @@ public class LevelGenerator : MonoBehaviour {
             } else if (command[0] == '+') {
                 Transform obj = null;
                 if (command[1] == 'e'){
-                    obj = (Transform)Instantiate(levGen.groundBlock);
+                    obj = Instantiate(levGen.groundBlock);
                 } else if (command[1] == 'd'){
-                    obj = (Transform)Instantiate(levGen.deathBall);
+                    obj = Instantiate(levGen.deathBall);
                 } else if (command[1] == 'j'){
-                    obj = (Transform)Instantiate(levGen.jumpPowerUp);
+                    obj = Instantiate(levGen.jumpPowerUp);
                 } else if (command[1] == 'f'){
-                    obj = (Transform)Instantiate(levGen.endBlock);
+                    obj = Instantiate(levGen.endBlock);
                 } else 
                     print("Error, Null instantiation");
 
