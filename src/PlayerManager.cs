@@ -85,7 +85,7 @@ public class PlayerManager : MonoBehaviour
 
                 velocity.x *= Mathf.Pow(f:LR_FRICTION,p:Time.deltaTime);
             }
-        // Upgrade #1 Falling Fast
+        // Falling Fast
             if (playerInputDown()){
                 velocity += new Vector3(x:0f,
                                         y:-1.0f*FALL_FAST_SPEED*Time.deltaTime,
@@ -165,7 +165,6 @@ public class PlayerManager : MonoBehaviour
         return acceleration.z;
     }
 
-    // Upgrade #7
     public void giveExtraJump(){
         numJumpsLeft += 1f;
     }
