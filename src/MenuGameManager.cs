@@ -60,7 +60,7 @@ public class MenuGameManager : MonoBehaviour
             playerChosenLevel.transform.localScale = new Vector3(2f,2f,2f); // Setting scale so it is bigger
             playerChosenLevel.contentType = InputField.ContentType.IntegerNumber; // Setting it to only take in int
             playerChosenLevel.onEndEdit.AddListener(
-                delegate{if (int.TryParse(playerChosenLevel.text, out int level)) whenCloseInputIn(level);
+                delegate{if (int.TryParse(playerChosenLevel.text, out int level)) whenCloseLevelInput(level);
                          else SceneManager.LoadScene("MenuScene");}); // no number: back to the menu
 
              awaitingPlayerInput = true;
@@ -68,7 +68,7 @@ public class MenuGameManager : MonoBehaviour
         
     }
 
-    private void whenCloseInputIn(int input) // Modifies what level to go
+    private void whenCloseLevelInput(int input) // Modifies what level to go
     {
 
         GameObject.Find("PersistantGameObject").
@@ -102,7 +102,7 @@ public class MenuGameManager : MonoBehaviour
       playerChosenName.transform.localPosition = new Vector3(0f,0f,0f); // Setting position to the middle
       playerChosenName.transform.localScale = new Vector3(2f,2f,2f); // Setting scale so it is bigger
       playerChosenName.onEndEdit.AddListener( // Needs a string to be inputted
-          delegate{whenCloseInputSr(input: playerChosenName.text);});
+          delegate{whenCloseNameInput(input: playerChosenName.text);});
 
       GameObject.Find("PersistantGameObject").
       GetComponent<GlobalVariableScript>().highScore = 0; // Resets highscore
@@ -110,7 +110,7 @@ public class MenuGameManager : MonoBehaviour
       awaitingPlayerInput = true;
     }
 
-    private void whenCloseInputSr(string input) // When the input is being changed
+    private void whenCloseNameInput(string input) // When the input is being changed
     {
 
         GameObject.Find("PersistantGameObject").
